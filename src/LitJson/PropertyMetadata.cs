@@ -1,0 +1,13 @@
+using System;
+using System.Reflection;
+
+namespace LitJson {
+    /// <summary>
+    /// Reflected member info; IsField tells whether Info is a field or a property.
+    /// </summary>
+    internal struct PropertyMetadata {
+        public MemberInfo Info;
+        public bool       IsField;
+        public Type       Type;
+    }
+}
