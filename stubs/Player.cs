@@ -8,6 +8,9 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine.UI;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Example")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Tests")]
+
 namespace UnityEngine
 {
 	public static class Player
