@@ -190,8 +190,8 @@ public static class Scenes
 		store.armorPrices = prices;
 		store.weaponNames = WeaponNames;
 		store.armorNames = ArmorNames;
-		store.weaponSprites = WeaponNames.Skip(1).Select(Art<Sprite>).ToArray();
-		store.armorSprites = ArmorNames.Skip(1).Select(Art<Sprite>).ToArray();
+		store.weaponSprites = WeaponNames.Take(4).Select(Art<Sprite>).ToArray();
+		store.armorSprites = ArmorNames.Take(4).Select(Art<Sprite>).ToArray();
 		store.carrotObject = Item("Carrot", canvas, store);
 		store.cakeObject = Item("Cake", canvas, store);
 		store.helmetObject = Item("Helmet", canvas, store);
