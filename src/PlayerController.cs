@@ -460,8 +460,6 @@ public class PlayerController: MonoBehaviour {
     public void StartWithStore()
     {
 
-        weapon = PlayerPrefs.GetInt("Weapon");
-        armor = PlayerPrefs.GetInt("Armor");
         digVolume = targetDigVolume;
         mapCount = PlayerPrefs.GetInt("MapCount");
 
@@ -481,8 +479,6 @@ public class PlayerController: MonoBehaviour {
 	/// up from 0 on load.
 	/// </summary>
 	public void Start () {       
-        weapon = PlayerPrefs.GetInt("Weapon");
-        armor = PlayerPrefs.GetInt("Armor");
         digVolume = targetDigVolume;
         mapCount = PlayerPrefs.GetInt("MapCount");
         playerGold = PlayerPrefs.GetInt("Gold");
