@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -11,13 +12,7 @@ public class MenuTests
 	[Fact]
 	public void MoreGamesListsTheOtherGamesAndHidesWithoutInternet()
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
-		HttpListener server = GamesServer.Start(port, Game.Web);
-		// GetHtmlFromUri goes through WebRequest, which took its proxy when it was first used.
-		WebRequest.DefaultWebProxy = HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+		HttpListener server = Serve(Game.Web);
 		try
 		{
 			Game.Load("Menu");
@@ -35,9 +30,23 @@ public class MenuTests
 		{
 			server.Stop();
 		}
+		server = Serve(Directory.CreateTempSubdirectory().FullName);
 		Game.Load("Menu");
 		Game.Do("wait 0.04");
+		server.Stop();
 		Assert.Null(GameObject.Find("MoreButton"));
+	}
+
+	/// <summary>Starts the games-server stand-in on a free port with the folder, and points the proxies at it.</summary>
+	static HttpListener Serve(string folder)
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		// GetHtmlFromUri goes through WebRequest, which took its proxy when it was first used.
+		WebRequest.DefaultWebProxy = HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + port);
+		return GamesServer.Start(port, folder);
 	}
 }
 

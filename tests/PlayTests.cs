@@ -112,7 +112,7 @@ public class PlayTests
 		Game.Do("call Player PlayerController ChangeHealth 5");
 		Assert.Equal(10, Game.Digger.healthValue);
 		Assert.Equal("FFFFF", Hearts());
-		Assert.Null(GameObject.Find("GameOverPanel").transform.GetChild(0).gameObject.activeSelf ? "over" : null);
+		Assert.False(Host.Find("GameOverPanel/Panel").activeSelf);
 		Game.Do("call Player PlayerController ChangeHealth -12");
 		Assert.Equal(0, Game.Digger.healthValue);
 		Assert.Equal("-----", Hearts());
@@ -146,7 +146,7 @@ public class PlayTests
 		Assert.Equal(new[] { "Diamond", "Gold", "Snake", "Map", "Map", "Map", "Map" }, Game.Printed.Split('\n').Where(l => l.StartsWith("sound ")).Select(l => l.Substring(6)));
 		Game.Do("wait 1.9");
 		Assert.Equal("4/4", Game.Get<Text>("MainCanvas/MapCount").text);
-		Assert.Null(GameObject.Find("WinPanel").transform.GetChild(0).gameObject.activeSelf ? "won" : null);
+		Assert.False(Host.Find("WinPanel/Panel").activeSelf);
 		Game.Do("wait 0.2");
 		Assert.True(Host.Find("WinPanel/Panel").activeSelf);
 		Assert.Equal(0f, Time.timeScale);

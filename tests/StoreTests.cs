@@ -19,7 +19,7 @@ public class StoreTests
 		Assert.Equal(0, PlayerPrefs.GetInt("Gold"));
 		Assert.Equal("0", Game.Get<Text>("StoreCanvas/Gold").text);
 		Assert.Equal("1", Game.Get<Text>("StoreCanvas/Carrot/Badge/Count").text);
-		Assert.Null(GameObject.Find("Badge") is GameObject badge && badge.transform.parent.name == "Helmet" ? badge : null);
+		Assert.False(Host.Find("StoreCanvas/Helmet/Badge").activeSelf);
 	}
 
 	[Fact]
