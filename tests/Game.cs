@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +12,12 @@ using Xunit;
 static class Game
 {
 	static StringWriter output = new StringWriter();
+
+	/// <summary>No test reaches past this machine: until one serves the games-server stand-in, the proxy is a closed port here.</summary>
+	static Game()
+	{
+		WebRequest.DefaultWebProxy = HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+	}
 
 	public static string Printed { get { return output.ToString(); } }
 
