@@ -7,7 +7,6 @@ using UnityEngine.UI;
 public class FadeOutDestroy : MonoBehaviour {
 
 	public bool isActive;
-	public float fadeTime = 1f;
 
 	void Update () {
 		if(!isActive)
@@ -15,7 +14,7 @@ public class FadeOutDestroy : MonoBehaviour {
 
 		Text text = GetComponent<Text>();
 		Color color = text.color;
-		color.a -= Time.deltaTime / fadeTime;
+		color.a -= Time.deltaTime;
 		text.color = color;
 		if(color.a <= 0f)
 		{

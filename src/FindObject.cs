@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class FindObject : MonoBehaviour {
 
-	public float shrinkTime = 0.5f;
+	private float shrinkTime = 0.5f;
 	private Vector3 startScale;
 	private float timer;
 

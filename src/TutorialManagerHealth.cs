@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class TutorialManagerHealth : MonoBehaviour {
 
-	public bool isShown;
+	private bool isShown;
 
 	public void ShowHealthTutorial()
 	{

@@ -129,7 +129,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>The active objects of the scene, depth first.</summary>
-		public static IEnumerable<GameObject> Active()
+		internal static IEnumerable<GameObject> Active()
 		{
 			var stack = new Stack<Transform>(roots.Where(g => g.activeSelf).Select(g => g.transform).Reverse());
 			while (stack.Count > 0)
