@@ -110,7 +110,7 @@ namespace UnityEngine
 			{
 				if (o is GameObject go)
 				{
-					if (go.transform.parent) go.transform.parent.children.Remove(go.transform); else roots.Remove(go);
+					go.transform.Detach();
 					End(go);
 				}
 				else if (o is Component c)
@@ -169,8 +169,7 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Debug.Log(e);
-				Console.Error.WriteLine(e.Message);
+				Report(e);
 				return false;
 			}
 			r.frame = frameCount;
@@ -181,7 +180,7 @@ namespace UnityEngine
 
 		static bool Live(Behaviour b) { return b.enabled && !b.destroyed && b.gameObject.activeInHierarchy; }
 
-		/// <summary>Calls a message method if the component has one; an exception is logged and play goes on, as in Unity.</summary>
+		/// <summary>Calls a message method if the component has one.</summary>
 		static void Send(Component c, string message)
 		{
 			if (!messages.TryGetValue((c.GetType(), message), out MethodInfo m))
@@ -192,9 +191,15 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.Log(e.InnerException);
-				Console.Error.WriteLine(e.InnerException.Message);
+				Report(e.InnerException);
 			}
+		}
+
+		/// <summary>A script's exception goes to the log and play goes on, as in Unity.</summary>
+		static void Report(Exception e)
+		{
+			Debug.Log(e);
+			Console.Error.WriteLine(e.Message);
 		}
 
 		static void End(GameObject go)

@@ -165,12 +165,18 @@ namespace UnityEngine
 		{
 			Vector3 p = position, s = lossyScale;
 			Quaternion r = rotation;
-			if (parent) parent.children.Remove(this); else Player.roots.Remove(gameObject);
+			Detach();
 			parent = newParent;
 			if (parent) parent.children.Add(this); else Player.roots.Add(gameObject);
 			if (!worldPositionStays) return;
 			position = p; rotation = r;
 			localScale = parent ? Vector3.Unscale(s, parent.lossyScale) : s;
+		}
+
+		/// <summary>Takes the transform out of its parent's children, or out of the scene's roots.</summary>
+		internal void Detach()
+		{
+			if (parent) parent.children.Remove(this); else Player.roots.Remove(gameObject);
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo)

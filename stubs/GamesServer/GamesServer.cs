@@ -33,8 +33,9 @@ public static class GamesServer
 				catch (Exception) { return; }
 				Uri url = context.Request.Url;
 				string file = Path.Combine(folder, url.Host + (url.AbsolutePath == "/" ? "/index.html" : url.AbsolutePath));
-				Console.WriteLine("GET " + url + (File.Exists(file) ? "" : " 404"));
-				if (File.Exists(file))
+				bool found = File.Exists(file);
+				Console.WriteLine("GET " + url + (found ? "" : " 404"));
+				if (found)
 				{
 					byte[] body = File.ReadAllBytes(file);
 					context.Response.OutputStream.Write(body, 0, body.Length);
