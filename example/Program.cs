@@ -47,7 +47,8 @@ public static class Host
 					foreach (GameObject go in words.Length > 1 ? new[] { Find(rest) } : Player.roots.ToArray()) Show(go, 0);
 					break;
 				case "prefs":
-					foreach (var pref in Player.prefs) Console.WriteLine(pref.Key + " = " + pref.Value);
+					if (words.Length == 3) PlayerPrefs.SetInt(words[1], int.Parse(words[2]));
+					else foreach (var pref in Player.prefs) Console.WriteLine(pref.Key + " = " + pref.Value);
 					break;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
 			}

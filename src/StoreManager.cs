@@ -321,8 +321,10 @@ public class StoreManager : MonoBehaviour
 
     void Initialize()
     {
-        weaponObject.GetChild(2).GetComponent<Button>().onClick.AddListener(() => { BuyPower("Weapon"); });
-        armorObject.GetChild(2).GetComponent<Button>().onClick.AddListener(() => { BuyPower("Armor"); });
+        weaponObject.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        armorObject.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
+        weaponObject.GetChild(2).GetComponent<Button>().onClick.AddListener(() => { BuyPower(weaponNames[PlayerPrefs.GetInt("Weapon") + 1], weaponPrices[PlayerPrefs.GetInt("Weapon")]); });
+        armorObject.GetChild(2).GetComponent<Button>().onClick.AddListener(() => { BuyPower(armorNames[PlayerPrefs.GetInt("Armor") + 1], armorPrices[PlayerPrefs.GetInt("Armor")]); });
 
         // Each row is expected to carry a Unit component. Child 0 holds the label and child 2 is
         // the button, whose child 0 is the button text.
@@ -420,8 +422,7 @@ public class StoreManager : MonoBehaviour
 
     /// <summary>
     /// The index argument carries the price to charge, not a level. Calls that pass only a name
-    /// charge 0. A name that matches no case, such as "Weapon" or "Armor", changes no prefs and
-    /// only redraws the panels.
+    /// charge 0. A name that matches no case changes no prefs and only redraws the panels.
     /// </summary>
     void BuyPower(string powerName, int index = 0)
     {

@@ -57,19 +57,26 @@ public class StoreTests
 	}
 
 	[Fact]
-	public void ArmourAndWeaponsAreBoughtEquippedAndShownOnTheUpgradePanel()
+	public void ArmourAndWeaponsAreBoughtEquippedAndUpgradedOnTheUpgradePanel()
 	{
 		Game.Load("Store", ("Gold", 1000));
 		Game.Do("wait 0.02");
 		Assert.Equal("Tahta Eldiven", Game.Get<Text>("StoreCanvas/Weapon/Text").text);
 		Assert.Equal("Yükselt 100", Label("StoreCanvas/Weapon/Button"));
-		Game.Do("click StoreCanvas/Weapons/Tahta Eldiven/Button", "click StoreCanvas/Armors/Bakır Zırh/Button");
+		Game.Do("click StoreCanvas/Weapon/Button", "click StoreCanvas/Armor/Button");
 		Assert.Equal(1, PlayerPrefs.GetInt("Weapon"));
-		Assert.Equal(2, PlayerPrefs.GetInt("Armor"));
-		Assert.Equal(700, PlayerPrefs.GetInt("Gold"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Armor"));
+		Assert.Equal(800, PlayerPrefs.GetInt("Gold"));
+		Assert.Equal("Kullanılıyor", Label("StoreCanvas/Weapons/Tahta Eldiven/Button"));
 		Assert.Equal("Tahta Eldiven", Game.Get<Image>("StoreCanvas/Weapon/Image").sprite.name);
 		Assert.Equal("Bakır Eldiven", Game.Get<Text>("StoreCanvas/Weapon/Text").text);
 		Assert.Equal("Yükselt 200", Label("StoreCanvas/Weapon/Button"));
+		Assert.Equal("Bakır Zırh", Game.Get<Text>("StoreCanvas/Armor/Text").text);
+
+		// A next level already owned is only equipped by the upgrade button.
+		Game.Do("click StoreCanvas/Armors/Bakır Zırh/Button", "click StoreCanvas/Armors/Bez Zırh/Button", "click StoreCanvas/Armor/Button");
+		Assert.Equal(2, PlayerPrefs.GetInt("Armor"));
+		Assert.Equal(600, PlayerPrefs.GetInt("Gold"));
 		Assert.Equal("Kullanılıyor", Label("StoreCanvas/Armors/Bakır Zırh/Button"));
 		Assert.False(Host.Find("StoreCanvas/Armors/Bakır Zırh/Button/PriceIcon").activeSelf);
 
@@ -80,27 +87,30 @@ public class StoreTests
 		Assert.Equal("Kullan", Label("StoreCanvas/Weapons/Tahta Eldiven/Button"));
 		Game.Do("click StoreCanvas/Weapons/Tahta Eldiven/Button");
 		Assert.Equal(1, PlayerPrefs.GetInt("Weapon"));
-		Assert.Equal(300, PlayerPrefs.GetInt("Gold"));
+		Assert.Equal(200, PlayerPrefs.GetInt("Gold"));
 	}
 
 	[Fact]
 	public void TheStoreOpensOverTheLevelAndItsChoicesTakeEffectOnClose()
 	{
-		Game.Load("Play", ("Gold", 500), ("Diamond", 100));
+		Game.Load("Play", ("Gold", 700), ("Diamond", 100));
 		PlayerController digger = Game.Digger;
 		Game.Do("wait 0.02");
 		Game.At(5, 0);
 		digger.energyPower = 50f;
+		Game.Do("call StoreManager StoreManager OpenStoreCanvas", "call StoreManager StoreManager CloseStoreCanvas", "wait 0.2");
 		Game.Do("call StoreManager StoreManager OpenStoreCanvas");
 		Assert.Null(GameObject.Find("MainCanvas") ?? GameObject.Find("Joystick"));
 		Game.Do("click StoreCanvas/Characters/Tavşan/Button", "click StoreCanvas/Weapons/Demir Eldiven/Button", "click StoreCanvas/Armors/Bez Zırh/Button");
-		Assert.Equal(3, Game.Printed.Split("sound Purchase").Length - 1);
+		// After a second opening, one click on the upgrade button still buys one level.
+		Game.Do("click StoreCanvas/Armor/Button");
+		Assert.Equal(4, Game.Printed.Split("sound Purchase").Length - 1);
 		Game.Do("call StoreManager StoreManager CloseStoreCanvas", "wait 0.2");
 		Assert.Null(GameObject.Find("StoreCanvas"));
 		Assert.True(Host.Find("MainCanvas").activeSelf && Host.Find("Joystick").activeSelf);
 		Assert.Equal(3, digger.weapon);
-		Assert.Equal(1, digger.armor);
-		Assert.True(Host.Find("Player/WeaponLevels/3").activeSelf && Host.Find("Player/ArmorLevels/1").activeSelf);
+		Assert.Equal(2, digger.armor);
+		Assert.True(Host.Find("Player/WeaponLevels/3").activeSelf && Host.Find("Player/ArmorLevels/2").activeSelf);
 		Assert.False(Host.Find("Player/WeaponLevels/0").activeSelf);
 		Assert.Equal("Tavşan", Game.Get<SpriteRenderer>("Player/Char/Walker").sprite.name);
 		Assert.Equal(50f, digger.energyPower, 0);
