@@ -331,6 +331,7 @@ public class StoreManager : MonoBehaviour
         for (int i = 0; i < contentPanel.childCount; i++)
         {
             Transform current = contentPanel.GetChild(i);
+            current.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
             string currentUnit = contentPanel.GetChild(i).GetComponent<Unit>().unitName;
             int currentPrice = contentPanel.GetChild(i).GetComponent<Unit>().price;
             current.GetChild(0).GetComponent<Text>().text = current.gameObject.name;
@@ -362,6 +363,7 @@ public class StoreManager : MonoBehaviour
         for (int i = 0; i < contentPanelArmor.childCount; i++)
         {
             Transform current = contentPanelArmor.GetChild(i);
+            current.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
             string currentUnit = contentPanelArmor.GetChild(i).GetComponent<Unit>().unitName;
             int currentPrice = contentPanelArmor.GetChild(i).GetComponent<Unit>().price;
 
@@ -393,6 +395,7 @@ public class StoreManager : MonoBehaviour
         for (int i = 0; i < contentPanelWeapon.childCount; i++)
         {
             Transform current = contentPanelWeapon.GetChild(i);
+            current.GetChild(2).GetComponent<Button>().onClick.RemoveAllListeners();
 
             string currentUnit = contentPanelWeapon.GetChild(i).GetComponent<Unit>().unitName;
             int currentPrice = contentPanelWeapon.GetChild(i).GetComponent<Unit>().price;

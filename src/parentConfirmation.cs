@@ -63,6 +63,7 @@ public class parentConfirmation : MonoBehaviour {
 	    txtColor = transform.GetChild (0).gameObject.GetComponent<Text> ().color;
 	    exitColor = transform.GetChild(1).gameObject.GetComponent<Image>().color;
 
+		transform.GetChild (1).gameObject.GetComponent<Button> ().onClick.RemoveAllListeners ();
 		transform.GetChild (1).gameObject.GetComponent<Button> ().onClick.AddListener (() => {exit();});
 
 
@@ -84,8 +85,7 @@ public class parentConfirmation : MonoBehaviour {
 			// count.
 			if (waitingTime > appTime)
 			{
-				fadeOut = true;
-				waitingTime = 0;
+				exit ();
 			}
 
 			if (Input.touchCount > 0)
@@ -124,8 +124,9 @@ public class parentConfirmation : MonoBehaviour {
 			}
 		}
 
-		// Touches count only when exactly the required number of fingers are down.
-		if (Input.touchCount == fingerCount + 2) {
+		// Each finger's start is kept as it begins; moves count only when exactly the required
+		// number of fingers are down.
+		if (Input.touchCount > 0) {
 			waitingTime = 0;
 				for (int i = 0; i < Input.touchCount; i++) {
 
@@ -135,7 +136,7 @@ public class parentConfirmation : MonoBehaviour {
 					if (Input.GetTouch (i).phase == TouchPhase.Began && i < firstPressPos.Length) {
 						firstPressPos [i] = Input.GetTouch (i).position;	
 					}
-					if (Input.GetTouch (i).phase == TouchPhase.Moved && i < secondPressPos.Length) {
+					if (Input.touchCount == fingerCount + 2 && Input.GetTouch (i).phase == TouchPhase.Moved && i < secondPressPos.Length) {
 						secondPressPos [i] = new Vector2 (Input.GetTouch (i).position.x, Input.GetTouch (i).position.y);
 						Swipe (firstPressPos [i], secondPressPos [i], i);
 				
@@ -155,7 +156,7 @@ public class parentConfirmation : MonoBehaviour {
 				}
 			}
 		
-			if (allcorrect) {
+			if (allcorrect && !fadeOut) {
 
 				// Raycasts are switched off so the fading overlay no longer blocks input
 				// underneath.

@@ -68,12 +68,12 @@ namespace UnityEngine
 
 		public static void Press(KeyCode key) { keys.Add(key); keysDown.Add(key); }
 
-		/// <summary>Fingers begin where none were down; otherwise the fingers move to the new points. No points lifts them.</summary>
+		/// <summary>The fingers already down move to the first points; the points beyond them are fingers that begin. No points lifts them.</summary>
 		public static void SetTouches(params Vector2[] points)
 		{
-			TouchPhase phase = touches.Count == 0 ? TouchPhase.Began : TouchPhase.Moved;
+			int down = touches.Count;
 			touches.Clear();
-			touches.AddRange(points.Select(p => new Touch { position = p, phase = phase }));
+			touches.AddRange(points.Select((p, i) => new Touch { position = p, phase = i < down ? TouchPhase.Moved : TouchPhase.Began }));
 		}
 
 		/// <summary>Selects the Button's object and clicks it; a Button that is not interactable does nothing.</summary>

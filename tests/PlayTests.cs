@@ -202,12 +202,17 @@ public class PlayTests
 		Game.Do("wait 1");
 		Assert.Equal(0f, gate.color.a);
 		Assert.False(gate.raycastTarget);
+		Open();
+		Swipe(Fingers(), Direction(), true);
+		Game.Do("wait 1");
+		Assert.Equal(0f, gate.color.a);
 
 		foreach (string close in new[] { "key W", "click ParentConf/Gate/Exit", "wait 10" })
 		{
 			Open();
 			Game.Do(close, "wait 1", "release W");
 			Assert.Equal(0f, gate.color.a);
+			Assert.False(gate.raycastTarget);
 		}
 	}
 
@@ -236,10 +241,13 @@ public class PlayTests
 		return text.Contains("sağa") ? new Vector3(1, 0) : text.Contains("sola") ? new Vector3(-1, 0) : text.Contains("yukarı") ? new Vector3(0, 1) : new Vector3(0, -1);
 	}
 
-	static void Swipe(int fingers, Vector3 direction)
+	/// <summary>Staggered fingers touch down one a frame; read from the screen's corner, no finger's swipe goes the asked way.</summary>
+	static void Swipe(int fingers, Vector3 direction, bool staggered = false)
 	{
-		IEnumerable<string> points = Enumerable.Range(0, fingers).Select(i => 100 * i + 200 + ",300");
-		IEnumerable<string> moved = Enumerable.Range(0, fingers).Select(i => (100 * i + 200 + 50 * direction.x) + "," + (300 + 50 * direction.y));
+		Vector3 across = new Vector3(direction.y * direction.y, direction.x * direction.x);
+		string[] points = Enumerable.Range(0, fingers).Select(i => new Vector3(300, 300) - direction * 200 + across * 100 * i).Select(p => p.x + "," + p.y).ToArray();
+		IEnumerable<string> moved = Enumerable.Range(0, fingers).Select(i => new Vector3(300, 300) - direction * 150 + across * 100 * i).Select(p => p.x + "," + p.y);
+		for (int down = staggered ? 1 : fingers; down < fingers; down++) Game.Do("touch " + string.Join(" ", points.Take(down)), "wait 0.02");
 		Game.Do("touch " + string.Join(" ", points), "wait 0.02", "touch " + string.Join(" ", moved), "wait 0.02", "touch");
 	}
 
