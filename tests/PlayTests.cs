@@ -245,10 +245,9 @@ public class PlayTests
 	static void Swipe(int fingers, Vector3 direction, bool staggered = false)
 	{
 		Vector3 across = new Vector3(direction.y * direction.y, direction.x * direction.x);
-		string[] points = Enumerable.Range(0, fingers).Select(i => new Vector3(300, 300) - direction * 200 + across * 100 * i).Select(p => p.x + "," + p.y).ToArray();
-		IEnumerable<string> moved = Enumerable.Range(0, fingers).Select(i => new Vector3(300, 300) - direction * 150 + across * 100 * i).Select(p => p.x + "," + p.y);
-		for (int down = staggered ? 1 : fingers; down < fingers; down++) Game.Do("touch " + string.Join(" ", points.Take(down)), "wait 0.02");
-		Game.Do("touch " + string.Join(" ", points), "wait 0.02", "touch " + string.Join(" ", moved), "wait 0.02", "touch");
+		string Points(int count, float back) => string.Join(" ", Enumerable.Range(0, count).Select(i => new Vector3(300, 300) - direction * back + across * 100 * i).Select(p => p.x + "," + p.y));
+		for (int down = staggered ? 1 : fingers; down < fingers; down++) Game.Do("touch " + Points(down, 200), "wait 0.02");
+		Game.Do("touch " + Points(fingers, 200), "wait 0.02", "touch " + Points(fingers, 150), "wait 0.02", "touch");
 	}
 
 	[Fact]
