@@ -424,12 +424,12 @@ public class StoreManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The index argument carries the price to charge, not a level. Calls that pass only a name
-    /// charge 0. A name that matches no case changes no prefs and only redraws the panels.
+    /// Calls that pass only a name charge 0. A name that matches no case changes no prefs and only
+    /// redraws the panels.
     /// </summary>
-    void BuyPower(string powerName, int index = 0)
+    void BuyPower(string powerName, int price = 0)
     {
-        Debug.Log("Buy: " + powerName + " - " + index);
+        Debug.Log("Buy: " + powerName + " - " + price);
 
         switch (powerName)
         {
@@ -446,7 +446,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Armor", 1);
@@ -465,7 +465,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Armor", 2);
@@ -484,7 +484,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Armor", 3);
@@ -503,7 +503,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Armor", 4);
@@ -525,7 +525,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Weapon", 1);
@@ -544,7 +544,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Weapon", 2);
@@ -563,7 +563,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Weapon", 3);
@@ -582,7 +582,7 @@ public class StoreManager : MonoBehaviour
                 }
                 else
                 {
-                    targetGold -= index;
+                    targetGold -= price;
                     PlayerPrefs.SetInt("Gold", (int)targetGold);
                     PlayerPrefs.SetInt(powerName, 1);
                     PlayerPrefs.SetInt("Weapon", 4);
