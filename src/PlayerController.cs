@@ -264,17 +264,17 @@ public class PlayerController: MonoBehaviour {
 			}
 		}
 
-		Collider2D[] collider2 = Physics2D.OverlapCircleAll(this.transform.position,0.2f);
-		for(int i=0; i<collider2.Length; i++)
+		Collider2D[] colliders = Physics2D.OverlapCircleAll(this.transform.position,0.2f);
+		for(int i=0; i<colliders.Length; i++)
 		{
 			// Standing at home refills energy at 20 per second. The value is only clamped to 100
 			// later, in Update.
-			if(collider2[i].gameObject.tag == "Home")
+			if(colliders[i].gameObject.tag == "Home")
 			{
 				energyPower += Time.deltaTime * 20f;
 			}
 				
-			if(collider2[i].gameObject.tag == "Diamond")
+			if(colliders[i].gameObject.tag == "Diamond")
 			{
 				if(GameObject.Find("S&M"))
 				{
@@ -287,16 +287,16 @@ public class PlayerController: MonoBehaviour {
 				{
 					meteorMode = false;
 					EarnDiamond(15);
-					CreateTextMessage (collider2 [i].gameObject.transform.position, 15, false);
+					CreateTextMessage (colliders [i].gameObject.transform.position, 15, false);
 				}
 				else
 				{
 					EarnDiamond(10);
-					CreateTextMessage (collider2 [i].gameObject.transform.position, 10, false);
+					CreateTextMessage (colliders [i].gameObject.transform.position, 10, false);
 				}
-				Destroy(collider2[i].gameObject);
+				Destroy(colliders[i].gameObject);
 			}
-			else if(collider2[i].gameObject.tag == "Gold")
+			else if(colliders[i].gameObject.tag == "Gold")
 			{
 				if(GameObject.Find("S&M"))
 				{
@@ -316,43 +316,43 @@ public class PlayerController: MonoBehaviour {
 				{
 					coalMode = false;
 					EarnGold(20 * multiplier);
-					CreateTextMessage (collider2 [i].gameObject.transform.position, 20 * multiplier, true);
+					CreateTextMessage (colliders [i].gameObject.transform.position, 20 * multiplier, true);
 				}
 				else
 				{
 					EarnGold(25 * multiplier);
-					CreateTextMessage (collider2 [i].gameObject.transform.position, 25 * multiplier, true);
+					CreateTextMessage (colliders [i].gameObject.transform.position, 25 * multiplier, true);
 				}
-				Destroy(collider2[i].gameObject);
+				Destroy(colliders[i].gameObject);
 			}
-			else if(collider2[i].gameObject.tag == "Root")
+			else if(colliders[i].gameObject.tag == "Root")
 			{
 				// Disabling the collider stops this object from being counted again by the overlap
 				// check on the next physics step while FindObject handles it.
-				collider2[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
-				collider2[i].gameObject.AddComponent<FindObject>();
+				colliders[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
+				colliders[i].gameObject.AddComponent<FindObject>();
 				ChangeHealth(-1);
 			}
-			else if(collider2[i].gameObject.tag == "Coal")
+			else if(colliders[i].gameObject.tag == "Coal")
 			{
 				coalMode = true;
 
-				collider2[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
-				collider2[i].gameObject.AddComponent<FindObject>();
+				colliders[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
+				colliders[i].gameObject.AddComponent<FindObject>();
 			}
-			else if(collider2[i].gameObject.tag == "Meteor")
+			else if(colliders[i].gameObject.tag == "Meteor")
 			{
 				meteorMode = true;
-				collider2[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
-				collider2[i].gameObject.AddComponent<FindObject>();
+				colliders[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
+				colliders[i].gameObject.AddComponent<FindObject>();
 			}
-			else if(collider2[i].gameObject.tag == "Ruby")
+			else if(colliders[i].gameObject.tag == "Ruby")
 			{
 				rubyMode = true;
-				collider2[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
-				collider2[i].gameObject.AddComponent<FindObject>();
+				colliders[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
+				colliders[i].gameObject.AddComponent<FindObject>();
 			}
-			else if(collider2[i].gameObject.tag == "Snake")
+			else if(colliders[i].gameObject.tag == "Snake")
 			{
 				if(GameObject.Find("S&M"))
 				{
@@ -360,16 +360,16 @@ public class PlayerController: MonoBehaviour {
 				}
 
 				energyPower -= 10f;
-				collider2[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
-				collider2[i].gameObject.AddComponent<FindObject>();
+				colliders[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
+				colliders[i].gameObject.AddComponent<FindObject>();
 			}
-			else if(collider2[i].gameObject.tag == "Heart")
+			else if(colliders[i].gameObject.tag == "Heart")
 			{
-				collider2[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
-				collider2[i].gameObject.AddComponent<FindObject>();
+				colliders[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
+				colliders[i].gameObject.AddComponent<FindObject>();
 				ChangeHealth(1);
 			}
-			else if(collider2[i].gameObject.tag == "Map")
+			else if(colliders[i].gameObject.tag == "Map")
 			{
 				if(GameObject.Find("S&M"))
 				{
@@ -393,8 +393,8 @@ public class PlayerController: MonoBehaviour {
 					StartCoroutine(WinEvents());
 				}
 				
-				collider2[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
-				collider2[i].gameObject.AddComponent<FindObject>();
+				colliders[i].gameObject.GetComponent<CircleCollider2D>().enabled = false;
+				colliders[i].gameObject.AddComponent<FindObject>();
 			}
 		}
 		// The displayed totals count up towards the saved targets at 100 diamonds and 300 gold per
@@ -771,16 +771,16 @@ public class PlayerController: MonoBehaviour {
         // The nose probe takes the deepest numbered Ground layer it touches, so each Ground
         // collider's name must parse as an integer, or int.Parse throws. A Marker or Home hit
         // cancels digging and stops the scan.
-        Collider2D[] collider2 = Physics2D.OverlapCircleAll(this.transform.GetChild(0).transform.position, 0.05f);
-        if(collider2.Length > 0)
+        Collider2D[] colliders = Physics2D.OverlapCircleAll(this.transform.GetChild(0).transform.position, 0.05f);
+        if(colliders.Length > 0)
         {
             positionIndex = 0;
 
-            for (int i = 0; i < collider2.Length; i++)
+            for (int i = 0; i < colliders.Length; i++)
             {
-                if (collider2[i].gameObject.tag == "Ground")
+                if (colliders[i].gameObject.tag == "Ground")
                 {
-                    int collIndex = int.Parse(collider2[i].gameObject.name);
+                    int collIndex = int.Parse(colliders[i].gameObject.name);
 
                     if (collIndex > positionIndex)
                     {
@@ -789,7 +789,7 @@ public class PlayerController: MonoBehaviour {
                     isActive = true;
 
                 }
-                else if (collider2[i].gameObject.tag == "Marker" || collider2[i].gameObject.tag == "Home")
+                else if (colliders[i].gameObject.tag == "Marker" || colliders[i].gameObject.tag == "Home")
                 {
                     isActive = false;
                     positionIndex = 0;
@@ -797,7 +797,7 @@ public class PlayerController: MonoBehaviour {
                     break;
                 }
 
-                Debug.Log(collider2[i].gameObject.name);
+                Debug.Log(colliders[i].gameObject.name);
             }
         }
         else
