@@ -739,13 +739,13 @@ public class PlayerController: MonoBehaviour {
 				GameObject.Find ("Char").transform.GetChild (0).GetComponent<Animator> ().speed = 0f;
 			}
 
-			float swimmerScale = 1.337168f;
+			float surfaceScale = 1.337168f;
 		
 			if (movementJoy.GetAxis ("Horizontal") > 0f) {
-				GameObject.Find ("Char").transform.GetChild (0).localScale = new Vector3 (swimmerScale, swimmerScale, swimmerScale);
+				GameObject.Find ("Char").transform.GetChild (0).localScale = new Vector3 (surfaceScale, surfaceScale, surfaceScale);
 				this.transform.eulerAngles = new Vector3 (0f, 0f, 270f);
 			} else if (movementJoy.GetAxis ("Horizontal") < 0f) {
-				GameObject.Find ("Char").transform.GetChild (0).localScale = new Vector3 (swimmerScale, -swimmerScale, swimmerScale);
+				GameObject.Find ("Char").transform.GetChild (0).localScale = new Vector3 (surfaceScale, -surfaceScale, surfaceScale);
 				this.transform.eulerAngles = new Vector3 (0f, 0f, 90f);
 			} else {
 				if (this.transform.eulerAngles.z > 200f) {
