@@ -820,7 +820,7 @@ public class PlayerController: MonoBehaviour {
         if (threshHoldIndex > threshHoldMode)
         {
             threshHoldIndex = 0f;
-            Transform newMark = Instantiate(marker, this.arrow.transform.position, Quaternion.identity) as Transform;
+            Transform newMark = Instantiate(marker, this.arrow.transform.position, Quaternion.identity);
             newMark.transform.SetParent(allMarkers);
 
 			Instantiate(effect, this.transform.GetChild(2).position, Quaternion.identity);
